@@ -55,8 +55,8 @@ public class Finale : MonoBehaviour
             }
 
                 bubbleDisplayed = true;
-                // Speech1 is taken from FinalSpeech before currentHolder switches, so every later
-                // click reads from the win or lose holder.
+                // Speech1 is taken from FinalSpeech before currentHolder switches to the ending;
+                // Update reads the rest of the intro from FinalSpeech.
                 DisplayBubble(currentHolder);   //Dialogue parent should be appropriate
 
 
@@ -102,7 +102,8 @@ public class Finale : MonoBehaviour
             //Go to the next section of dialogue when the player clicks
             if (Input.GetMouseButtonDown(0) && pauseMenu.activeInHierarchy == false)
             {
-                DisplayBubble(currentHolder);
+                // The intro's own bubbles come first, then the win or lose holder's.
+                DisplayBubble(FindObject(finalSpeech, "Speech" + (currentBubble + 1)) != null ? finalSpeech : currentHolder);
             }
 
             // Finishing needs currentBubble to pass stopBubble, so one click past the last bubble
