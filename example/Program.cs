@@ -86,7 +86,7 @@ void Play(int frames)
 //By name, or by the end of its path such as Rat/Check
 GameObject Find(string name, bool activeOnly)
 {
-    return Host.Objects.FirstOrDefault(o => (o.name == name || PathOf(o).EndsWith("/" + name)) && (!activeOnly || o.activeInHierarchy));
+    return Host.Objects.FirstOrDefault(o => ("/" + PathOf(o)).EndsWith("/" + name) && (!activeOnly || o.activeInHierarchy));
 }
 
 string PathOf(GameObject o)

@@ -32,7 +32,7 @@ public abstract class SceneTest
     //A loaded object by name, or by the end of its path such as Level2/Intro2/Speech1, inactive ones too
     protected static GameObject Get(string path)
     {
-        return Host.Objects.FirstOrDefault(o => PathOf(o) == path || PathOf(o).EndsWith("/" + path));
+        return Host.Objects.FirstOrDefault(o => ("/" + PathOf(o)).EndsWith("/" + path));
     }
 
     static string PathOf(GameObject o)

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float FrameTime = 0.02f;
+        internal const float FrameTime = 0.02f;
 
         internal static readonly List<GameObject> loaded = new List<GameObject>();
         internal static readonly List<AsyncOperation> asyncLoads = new List<AsyncOperation>();
