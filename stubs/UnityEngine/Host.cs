@@ -53,12 +53,17 @@ namespace UnityEngine
             var scene = scenes.FindIndex(s => s.name == name);
             if (scene < 0)
                 throw new ArgumentException("Scene '" + name + "' is not in the build");
+            Unload();
+            scenes[scene].build();
+        }
+
+        static void Unload()
+        {
             loaded.Clear();
             routines.Clear();
             invokes.Clear();
             asyncLoads.Clear();
             Physics2D.touching.Clear();
-            scenes[scene].build();
         }
 
         //The key is down in the next frame only
@@ -74,12 +79,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            loaded.Clear();
+            Unload();
             scenes.Clear();
-            routines.Clear();
-            invokes.Clear();
-            asyncLoads.Clear();
-            Physics2D.touching.Clear();
             sceneToLoad = null;
             Time.timeScale = 1;
             PlayerPrefs.values.Clear();
