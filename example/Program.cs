@@ -58,7 +58,7 @@ void Run(string[] words, string command)
             Host.Horizontal = 0;
             break;
         case "call" when words.Length >= 3:
-            var called = Find(string.Join(" ", words[1..^1]), true);
+            var called = Scenes.Find(string.Join(" ", words[1..^1]), true);
             if (called == null)
                 Console.WriteLine("no active object named " + string.Join(" ", words[1..^1]));
             else
@@ -68,7 +68,7 @@ void Run(string[] words, string command)
             Set(string.Join(" ", words[1..^2]), words[^2], words[^1]);
             break;
         case "show" when words.Length >= 2:
-            var shown = Find(string.Join(" ", words[1..]), false);
+            var shown = Scenes.Find(string.Join(" ", words[1..]), false);
             Console.WriteLine(shown == null ? "no object named " + string.Join(" ", words[1..]) : Describe(shown));
             break;
         default:
@@ -83,21 +83,10 @@ void Play(int frames)
         Host.Frame();
 }
 
-//By name, or by the end of its path such as Rat/Check
-GameObject Find(string name, bool activeOnly)
-{
-    return Host.Objects.FirstOrDefault(o => ("/" + PathOf(o)).EndsWith("/" + name) && (!activeOnly || o.activeInHierarchy));
-}
-
-string PathOf(GameObject o)
-{
-    return o.transform.parent == null ? o.name : PathOf(o.transform.parent.gameObject) + "/" + o.name;
-}
-
 //What the Inspector does: the first component on the object with that public field
 void Set(string name, string fieldName, string value)
 {
-    var target = Find(name, false);
+    var target = Scenes.Find(name, false);
     var component = target == null ? null : Host.Components(target).FirstOrDefault(c => c.GetType().GetField(fieldName) != null);
     if (component == null)
     {

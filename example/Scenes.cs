@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,6 +16,17 @@ public static class Scenes
         Host.AddScene("Main", MainScene);
         Host.AddScene("Kitchen", KitchenScene);
         Host.AddScene("Finale", FinaleScene);
+    }
+
+    //A loaded object by name, or by the end of its path where names repeat, such as Rat/Check
+    public static GameObject Find(string path, bool activeOnly)
+    {
+        return Host.Objects.FirstOrDefault(o => ("/" + PathOf(o)).EndsWith("/" + path) && (!activeOnly || o.activeInHierarchy));
+    }
+
+    static string PathOf(GameObject o)
+    {
+        return o.transform.parent == null ? o.name : PathOf(o.transform.parent.gameObject) + "/" + o.name;
     }
 
     static void MainMenuScene()

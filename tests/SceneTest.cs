@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -32,12 +31,7 @@ public abstract class SceneTest
     //A loaded object by name, or by the end of its path such as Level2/Intro2/Speech1, inactive ones too
     protected static GameObject Get(string path)
     {
-        return Host.Objects.FirstOrDefault(o => ("/" + PathOf(o)).EndsWith("/" + path));
-    }
-
-    static string PathOf(GameObject o)
-    {
-        return o.transform.parent == null ? o.name : PathOf(o.transform.parent.gameObject) + "/" + o.name;
+        return Scenes.Find(path, false);
     }
 
     protected static T Get<T>(string path)
