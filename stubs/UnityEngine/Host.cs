@@ -140,7 +140,7 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Behaviours()
         {
-            return loaded.ToList().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            return loaded.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
         }
 
         static void Send(string message)
