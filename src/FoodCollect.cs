@@ -45,8 +45,8 @@ public class FoodCollect : MonoBehaviour
         //Only certain foods have pictures in the player's inventory
         if(wholeInventory != null)
         {
-            // If no InventoryFood object exists, inventoryFood stays null and collecting will fail
-            // at SetActive.
+            // If no InventoryFood object or picture exists, inventoryFood stays null and the food is
+            // collected without a picture.
             inventoryFood = FindObject(wholeInventory, foodName + "Inventory");
         }
 
@@ -103,7 +103,8 @@ public class FoodCollect : MonoBehaviour
                     // collected twice.
                     gameObject.SetActive(false);
                     SetPosition(controller.numFood);
-                    inventoryFood.SetActive(true);
+                    if (inventoryFood != null)
+                        inventoryFood.SetActive(true);
                     numCollected = controller.numFood;
                 }
             }
@@ -114,7 +115,8 @@ public class FoodCollect : MonoBehaviour
     public void ingredientReset()
     {
         this.gameObject.SetActive(true);
-        inventoryFood.SetActive(false);
+        if (inventoryFood != null)
+            inventoryFood.SetActive(false);
 
         // Moves every item in a later slot down one: removing slot 1 of 3 moves slot 2 to 1 and 3
         // to 2.
@@ -150,7 +152,10 @@ public class FoodCollect : MonoBehaviour
     //Move the food image only if the inventory field is active
     public void SetPosition(int position)
     {
-        // Slots above 3 are ignored, and an inactive slot leaves the image where it was.
+        // Slots above 3 are ignored, an inactive slot leaves the image where it was, and a food
+        // without a picture has none to move.
+        if (inventoryFood == null)
+            return;
         switch (position)
         {
             case 1:

@@ -226,7 +226,7 @@ public class LevelControl : MonoBehaviour
         {
             inventory1.transform.localPosition = new Vector2(0f, inventory2.transform.localPosition.y);
             inventory2.SetActive(false);
-            player.GetComponent<PlayerController>().maxFood = 2;
+            player.GetComponent<PlayerController>().maxFood = 1;
         }
 
         if(level == 3)  //Third and final chef: check if the player has done well on all previous tests, make success dialogue (win/lose) depend on that, go to joke level

@@ -28,7 +28,8 @@ public class SpeechControl : MonoBehaviour
     {
         if (bubbleDisplayed)
         {
-            if (Input.GetMouseButtonDown(0) && !pauseMenu.activeInHierarchy)
+            // Clicks wait for the first bubble, which the skeleton shows late.
+            if (Input.GetMouseButtonDown(0) && !pauseMenu.activeInHierarchy && currentBubble > 0)
                 DisplayBubble();
 
             // currentBubble goes one past stopBubble only after a click following the last bubble;
@@ -69,9 +70,8 @@ public class SpeechControl : MonoBehaviour
             {
                 parentObject.GetComponent<Animator>().SetTrigger("Collapse");
                 isSkeleton = true;
-                // The first bubble waits two seconds for the collapse animation, but
-                // bubbleDisplayed is set at once, so an early click can advance the count before
-                // the delayed call adds another.
+                // The first bubble waits two seconds for the collapse animation; clicks before it
+                // do nothing.
                 Invoke("DisplayBubble", 2);
             }
             else

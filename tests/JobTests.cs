@@ -202,6 +202,7 @@ public class JobTests : SceneTest
         Click(2);
         Host.Frames(30);
         Assert.False(Get<LevelControl>("Level2").levelPassed);
+        Assert.Equal(1, Player.maxFood);
         Assert.True(Shown("Level3/Intro3/Speech1"));
     }
 
@@ -213,6 +214,7 @@ public class JobTests : SceneTest
         Assert.True((bool)Get<Animator>("Skeleton").parameters["Collapse"]);
         Assert.True(Player.talking);
         Assert.False(Shown("Skeleton/Talk/Speech1"));
+        Click();
         Host.Frames(100);
         Assert.True(Shown("Skeleton/Talk/Speech1"));
         Assert.False(Get<SpriteRenderer>("Skeleton").flipX);

@@ -37,6 +37,28 @@ public class RuleTests : SceneTest
         Assert.Equal(Get("Inventory-2").transform.position, Get("CheeseInventory").transform.position);
     }
 
+    [Fact]
+    public void AFoodWithoutAnInventoryPicture_IsCollectedIntoItsSlot_AndGivenAwayWithTheOthers()
+    {
+        StartMain();
+        var apple = new GameObject("Apple");
+        apple.transform.parent = Get("Food").transform;
+        apple.transform.position = new Vector3(-5, 1, 0);
+        apple.AddComponent<BoxCollider2D>().isTrigger = true;
+        var food = apple.AddComponent<FoodCollect>();
+        Teleport(5);
+        Teleport(8);
+        Teleport(-5);
+        Assert.Equal(3, food.numCollected);
+        Assert.Equal(3, Player.numFood);
+
+        GiveToChef();
+        Assert.True(Get<LevelControl>("Level1").levelPassed);
+        Assert.True(apple.activeSelf);
+        Assert.False(food.collected);
+        Assert.Equal(0, Player.numFood);
+    }
+
     [Theory]
     [InlineData(true, 1)]
     [InlineData(false, 0)]
