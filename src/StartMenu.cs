@@ -32,7 +32,7 @@ public class StartMenu : MonoBehaviour
         // Spreads the alpha change over the same number of steps as the zoom, so the gray backing
         // reaches colorTarget about when the zoom stops. A size already at or below the target
         // makes numSteps zero and this a division by zero.
-        colorStep = (colorTarget - colorImage.a) / (float)numSteps;
+        colorStep = (colorTarget - colorImage.a) / numSteps;
         startA = colorImage.a;
         
     }
