@@ -32,14 +32,14 @@ public class SoundLoop : MonoBehaviour
         while(true)
         {
             //Restart when done with cycle
-            int currentLength = 0;
+            int clipIndex = 0;
             foreach (AudioClip clip in clips)
             {
                 //Set sound to clip
                 sound.clip = clip;
 
                 //This particular music had more instruments at indexes 2 and 3 (have less heavyweight instruments play too, make it more exciting, but not deafening!)
-                if (currentLength == 3 || currentLength == 2)
+                if (clipIndex == 3 || clipIndex == 2)
                 {
                     // Clips at indexes 2 and 3 play at 1.5 pitch, which shortens them, so their
                     // clipLength must allow for that.
@@ -53,8 +53,8 @@ public class SoundLoop : MonoBehaviour
                 sound.Play();   //play sound
 
                 //Stay on the sound for the inputted amount of time
-                yield return new WaitForSeconds(clipLength[currentLength]);
-                currentLength++;
+                yield return new WaitForSeconds(clipLength[clipIndex]);
+                clipIndex++;
             }
         }
     }
