@@ -17,7 +17,7 @@ public class PlayerController : MonoBehaviour
     public bool talking = true; //The player shouldn't be moving most of the time, so the game is initialized like this (first level has introduction, so feasible behavior)
 
     private Rigidbody2D body;
-    private SpriteRenderer Renderer;
+    private SpriteRenderer spriteRenderer;
     private Animator animator;  //Characters aren't coded as moving pieces of sprite, rather, differing frames of animation
     public bool OnGround;   //For master animator controller
 
@@ -28,7 +28,7 @@ public class PlayerController : MonoBehaviour
     void Start()
     {
         body = GetComponent<Rigidbody2D>(); //Player is a rigidbody, UnityPhysics
-        Renderer = GetComponent<SpriteRenderer>();  //Locates sprite to change as game moves
+        spriteRenderer = GetComponent<SpriteRenderer>();  //Locates sprite to change as game moves
         animator = GetComponent<Animator>();    //Locates animator to change sprieSheet to suitable pictures as the player moves
 
     }
@@ -59,12 +59,12 @@ public class PlayerController : MonoBehaviour
             //Sprite flippings
             if (body.velocity.x < -0.05)
             {
-                Renderer.flipX = true;
+                spriteRenderer.flipX = true;
             }
 
             else if (body.velocity.x > 0.05)
             {
-                Renderer.flipX = false;
+                spriteRenderer.flipX = false;
             }
 
 
