@@ -116,13 +116,13 @@ public class FoodCheck : MonoBehaviour
         yield return new WaitForSeconds(0.5f);  //Allow the player to stop speaking
 
         //Darken the screen to hide foody "death"
-        float j = 0.0f;
+        float alpha = 0.0f;
         // Fades in 11 steps of 0.1 from 0 to 1.0, about 0.55 s, so the food's fall is hidden.
-        while (j < 1.1)
+        while (alpha < 1.1)
         {
-            panelImage.color = new Color(panelImage.color.r, panelImage.color.g, panelImage.color.b, j);
+            panelImage.color = new Color(panelImage.color.r, panelImage.color.g, panelImage.color.b, alpha);
             yield return new WaitForSeconds(0.05f);
-            j += 0.1f;
+            alpha += 0.1f;
         }
 
 
@@ -142,13 +142,13 @@ public class FoodCheck : MonoBehaviour
         yield return new WaitUntil(() => parent.transform.position.y <= fallHeight);
 
         //Onscreen focus can return to player now, since food isn't involved
-        j = panelImage.color.a;
+        alpha = panelImage.color.a;
         // Counts down in 0.1 steps until below zero, so the panel ends at or close to fully clear.
-        while (j >= 0f)
+        while (alpha >= 0f)
         {
-            panelImage.color = new Color(panelImage.color.r, panelImage.color.g, panelImage.color.b, j);
+            panelImage.color = new Color(panelImage.color.r, panelImage.color.g, panelImage.color.b, alpha);
             yield return new WaitForSeconds(0.05f);
-            j -= 0.1f;
+            alpha -= 0.1f;
         }
 
         player.GetComponent<PlayerController>().talking = false;
