@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class ChefFeet : MonoBehaviour
 {
-    int currentBubble = 0;  //Holder for the dialogue bell, indicates the dialogue is over (current is bell<stopBubble)
+    int currentBubble = 0;  //Holder for the dialogue bubble, indicates the dialogue is over (currentBubble>stopBubble)
     GameObject bubble;
     GameObject player;
 
